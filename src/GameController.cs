@@ -150,7 +150,7 @@ public class GameController : MonoBehaviour {
             lights[1].SetActive(false);
             lights[0].SetActive(true);
             print("Light 2");
-        
+            yield return new WaitForSeconds(1);
 
         }
 
