@@ -82,7 +82,7 @@ static class Program
         Say("passengers boarded: stop 0 shown " + bus.Missions[0].activeSelf + ", next stop shown " + bus.Missions[1].activeSelf);
         GamePlayController.MissionComplete = true; // the next stop's trigger
         Engine.Step();
-        Say("level complete: " + bus.Levelcomplete.activeSelf + ", earned " + bus.Earning.text + ", coins " + PlayerPrefs.GetInt("PlayerCoin") + ", levels unlocked up to " + (PlayerPrefs.GetInt("lock") + 1));
+        Say("level complete: " + bus.Levelcomplete.activeSelf + ", earned " + bus.Earning.text + ", coins " + PlayerPrefs.GetInt("PlayerCoin") + ", lock raised to " + PlayerPrefs.GetInt("lock"));
         bus.OnClickMainMenu();
         Run(0.5f);
         Say("back on the menu; ads asked for: " + ConsoliAds.Instance.Interstitials.Count + "; URLs opened: " + string.Join(", ", Application.OpenedURLs));
