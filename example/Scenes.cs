@@ -129,7 +129,7 @@ public static class Scenes
         gc.policeCars = Many(6, i =>
         {
             var car = Obj("PoliceCar" + i);
-            Obj("Arrow", car);
+            Obj("Arrow", car, z: 2);
             Obj("RoofLightRed", car, tag: "RoofLights");
             Obj("RoofLightBlue", car, tag: "RoofLights");
             return Engine.Prefab(car);

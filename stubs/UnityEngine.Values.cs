@@ -28,6 +28,9 @@ namespace UnityEngine
             return length <= maxDistanceDelta || length == 0 ? target : V(V(current) + d / length * maxDistanceDelta);
         }
 
+        public static Vector3 operator +(Vector3 a, Vector3 b) => V(V(a) + V(b));
+        public static Vector3 operator -(Vector3 a, Vector3 b) => V(V(a) - V(b));
+
         public override string ToString() => "(" + x + ", " + y + ", " + z + ")";
     }
 

@@ -118,9 +118,8 @@ namespace UnityEngine
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            var clone = original.Clone();
+            var clone = original.Clone(position - original.transform.position);
             clone.name = original.name + "(Clone)";
-            clone.transform.position = position;
             clone.transform.rotation = rotation;
             if (clone.activeSelf) clone.Message("OnEnable");
             return clone;
@@ -193,15 +192,16 @@ namespace UnityEngine
             foreach (var t in transform.children.ToList()) if (t.gameObject.active) t.gameObject.Message(method, args);
         }
 
-        internal GameObject Clone()
+        /// <summary>Copies this object, its components and children, all moved by offset.</summary>
+        internal GameObject Clone(Vector3 offset)
         {
             var c = new GameObject(name) { tag = tag, active = active };
             if (transform is RectTransform) c.AddComponent<RectTransform>();
-            c.transform.position = transform.position;
+            c.transform.position = transform.position + offset;
             c.transform.rotation = transform.rotation;
             c.transform.localScale = transform.localScale;
             foreach (var k in components) if (k != transform) c.Attach(k.CloneFor(c));
-            foreach (var t in transform.children) t.gameObject.Clone().transform.parent = c.transform;
+            foreach (var t in transform.children) t.gameObject.Clone(offset).transform.parent = c.transform;
             return c;
         }
 
