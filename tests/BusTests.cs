@@ -8,10 +8,7 @@ public class BusTests : GameTest
     /// <summary>Chooses level n on the menu's level selection and runs the level's first frame.</summary>
     static GamePlayController Level(string n)
     {
-        Load("mainmenu");
-        var levels = Find<LevelSelection>();
-        levels.gameObject.SetActive(true); // the bus mode button's onClick
-        levels.OnClickLevel(n);
+        Levels().OnClickLevel(n);
         Engine.Step();
         return Find<GamePlayController>();
     }

@@ -26,6 +26,16 @@ public abstract class GameTest
         Engine.Step();
     }
 
+    /// <summary>Opens the menu's level selection, as the bus mode button's onClick does.</summary>
+    protected static LevelSelection Levels()
+    {
+        Load("mainmenu");
+        var levels = Find<LevelSelection>();
+        levels.gameObject.SetActive(true);
+        Engine.Step();
+        return levels;
+    }
+
     /// <summary>Earns coins the one way the game pays them: completing a police mission.</summary>
     protected static void EarnCoins()
     {

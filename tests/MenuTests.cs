@@ -19,15 +19,6 @@ public class MenuTests : GameTest
         return Find<VehicalSelection>();
     }
 
-    static LevelSelection Levels()
-    {
-        Load("mainmenu");
-        var levels = Find<LevelSelection>();
-        levels.gameObject.SetActive(true); // the bus mode button's onClick
-        Engine.Step();
-        return levels;
-    }
-
     [Fact]
     public void J1_StartSeedsDefaultsOnceKeepsProgressAndAppliesSound()
     {
