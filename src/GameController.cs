@@ -160,6 +160,7 @@ public class GameController : MonoBehaviour {
     {
         
         ConsoliAds.Instance.ShowInterstitial(0);
+        CancelInvoke("MissionCompletedFun");
         TimeCounter = 0f;
         AudioListener.volume = 0f;
         LevelFailed.SetActive(true);
@@ -253,6 +254,7 @@ public class GameController : MonoBehaviour {
 
     public void BtnLightBlinking()
     {
+        if (lightsStatus) return;
         lightsStatus = true;
         StartCoroutine (StartLightBlinking());
 

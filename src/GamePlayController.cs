@@ -127,7 +127,7 @@ public class GamePlayController : MonoBehaviour {
     public void OnClickNext()
     {
         MissionTime = 70f;
-        PlayerPrefs.SetInt("SM",CurrentMission);
+        PlayerPrefs.SetInt("SM",CurrentMission + 1);
         Levelcomplete.SetActive(false);
         Missions[CurrentMission].SetActive(false);
         CurrentMission++;

@@ -37,6 +37,7 @@ public class JSONDemo : MonoBehaviour
         WWW RWW = new WWW("http://apps.example/sandbox/mobileapps/apps/getCategory/?id=1004");
         yield return RWW;
 
+        if (RWW.error != null || RWW.text == "") { RWW.Dispose(); yield break; }
       
 
         string jsonString = RWW.text.Substring(1,RWW.text.Length-2);
@@ -63,6 +64,8 @@ public class JSONDemo : MonoBehaviour
             gameLink = RWW.text;
             img.enabled = true;
         }
+        www.Dispose();
+        RWW.Dispose();
 
 
 

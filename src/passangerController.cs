@@ -48,6 +48,11 @@ public class passangerController : MonoBehaviour
             step = speed * Time.deltaTime;
             transform.position = Vector3.MoveTowards(transform.position, Bus.transform.position, step);
         }
+        else if (NotMoving)
+        {
+            Ani.SetBool("Walk", false);
+            NotMoving = false;
+        }
 
     }
 

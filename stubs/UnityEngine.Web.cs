@@ -9,7 +9,7 @@ using System.Text.Json;
 namespace UnityEngine
 {
     /// <summary>Downloads the URL when made, so a coroutine that yields it resumes on the next frame.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly byte[] bytes = new byte[0];
         public string error { get; }
@@ -29,6 +29,8 @@ namespace UnityEngine
                 error = e.Message;
             }
         }
+
+        public void Dispose() { }
 
         /// <summary>The downloaded PNG, sized from its header.</summary>
         public Texture2D texture => new Texture2D(BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(bytes.AsSpan(20)));

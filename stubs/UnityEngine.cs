@@ -102,6 +102,7 @@ namespace UnityEngine
         public IEnumerator body;
         public double resume;
         public int frame;
+        public string invoke;
 
         public void Advance()
         {
@@ -251,7 +252,9 @@ namespace UnityEngine
             return m?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
 
-        public void Invoke(string methodName, float time) => StartCoroutine(Later(methodName, time));
+        public void Invoke(string methodName, float time) => Run(new Routine { owner = this, body = Later(methodName, time), invoke = methodName });
+
+        public void CancelInvoke(string methodName) => Engine.routines.RemoveAll(r => r.owner == this && r.invoke == methodName);
 
         IEnumerator Later(string methodName, float time)
         {
@@ -259,9 +262,10 @@ namespace UnityEngine
             Send(methodName);
         }
 
-        public void StartCoroutine(IEnumerator routine)
+        public void StartCoroutine(IEnumerator routine) => Run(new Routine { owner = this, body = routine });
+
+        static void Run(Routine r)
         {
-            var r = new Routine { owner = this, body = routine };
             Engine.routines.Add(r);
             r.Advance();
         }

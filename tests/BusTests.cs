@@ -106,6 +106,9 @@ public class BusTests : GameTest
         Assert.True(level.Missions[1].activeSelf);
         Run(0.9f);
         Assert.Equal("69", level.TimeTxt.text);
+        level.OnClickRestart(); // replays the stop that Next went on to
+        Engine.Step();
+        Assert.True(Find<GamePlayController>().Missions[1].activeSelf);
     }
 
     [Fact]
