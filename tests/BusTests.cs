@@ -1,4 +1,4 @@
-// The bus levels' jobs (J20-J24): GamePlayController and passangerController in scene "2".
+// The bus levels: GamePlayController and passangerController in scene "2".
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -28,7 +28,7 @@ public class BusTests : GameTest
     }
 
     [Fact]
-    public void J20_LevelStartSpawnsTheChosenBusAtItsStartPointAndShowsItsStop()
+    public void LevelStartSpawnsTheChosenBusAtItsStartPointAndShowsItsStop()
     {
         PlayerPrefs.SetInt("lock", 2);
         Load("mainmenu");
@@ -43,7 +43,7 @@ public class BusTests : GameTest
     }
 
     [Fact]
-    public void J21_PassengersWalkToTheBusBoardAndTheNextStopShows()
+    public void PassengersWalkToTheBusBoardAndTheNextStopShows()
     {
         var level = Level("1");
         var rider = Waiting[0];
@@ -67,7 +67,7 @@ public class BusTests : GameTest
     }
 
     [Fact]
-    public void J22_CountdownFailsTheLevelOnce()
+    public void CountdownFailsTheLevelOnce()
     {
         var level = Level("1");
         Run(64);
@@ -79,7 +79,7 @@ public class BusTests : GameTest
     }
 
     [Fact]
-    public void J23_CompletionPaysUnlocksTheNextLevelAndNextGoesOn()
+    public void CompletionPaysUnlocksTheNextLevelAndNextGoesOn()
     {
         PlayerPrefs.SetInt("lock", 9);
         var level = Level("10");
@@ -112,7 +112,7 @@ public class BusTests : GameTest
     }
 
     [Fact]
-    public void J24_PauseResumeRestartAndMainMenu()
+    public void PauseResumeRestartAndMainMenu()
     {
         var level = Level("1");
         level.OnclickPause();

@@ -1,4 +1,4 @@
-// The menu's jobs (J1-J11): mainmenu, VehicalSelection, LevelSelection, JSONDemo, SoundManager.
+// The menu: mainmenu, VehicalSelection, LevelSelection, JSONDemo, SoundManager.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -20,7 +20,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J1_StartSeedsDefaultsOnceKeepsProgressAndAppliesSound()
+    public void StartSeedsDefaultsOnceKeepsProgressAndAppliesSound()
     {
         Menu();
         Assert.Equal(1, PlayerPrefs.GetInt("V0L"));
@@ -37,7 +37,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J2_ConsentPopupAsksOnceAndInitializesAdsFromTheChoice()
+    public void ConsentPopupAsksOnceAndInitializesAdsFromTheChoice()
     {
         var menu = Menu();
         Assert.True(menu.privacyPopup.activeSelf);
@@ -52,7 +52,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J3_MenuFadesInShakesAndPlayOpensTheVehicleScreen()
+    public void MenuFadesInShakesAndPlayOpensTheVehicleScreen()
     {
         var menu = Menu();
         var start = menu.play.transform.position;
@@ -77,7 +77,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J4_ExitDialogScalesInNoScalesItOutYesQuits()
+    public void ExitDialogScalesInNoScalesItOutYesQuits()
     {
         var menu = Menu();
         menu.OnCLickExit();
@@ -93,7 +93,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J5_RateUsAndMoreGamesOpenTheirLinks()
+    public void RateUsAndMoreGamesOpenTheirLinks()
     {
         var menu = Menu();
         menu.OnCLickRateUs();
@@ -114,7 +114,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J6_BrowsingShowsEachVehicleItsStatsPriceAndLockToBothEnds()
+    public void BrowsingShowsEachVehicleItsStatsPriceAndLockToBothEnds()
     {
         var shop = Shop();
         for (int i = 1; i < 6; i++)
@@ -137,7 +137,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J7_BuyingNeedsTheCoinsAndTheVehicleStaysBought()
+    public void BuyingNeedsTheCoinsAndTheVehicleStaysBought()
     {
         var shop = Shop();
         shop.OnClickRight();
@@ -160,7 +160,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J8_BackShowsTheMenuAndPlayLoadsGamePlayWithTheShownVehicle()
+    public void BackShowsTheMenuAndPlayLoadsGamePlayWithTheShownVehicle()
     {
         EarnCoins();
         var shop = Shop();
@@ -181,7 +181,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J9_LevelsFollowTheLockAndEachLoadsItsScene()
+    public void LevelsFollowTheLockAndEachLoadsItsScene()
     {
         PlayerPrefs.SetInt("lock", 3);
         var levels = Levels();
@@ -211,7 +211,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J10_MoreGamesTileShowsItsGameOpensItsLinkAndHidesWithoutIcon()
+    public void MoreGamesTileShowsItsGameOpensItsLinkAndHidesWithoutIcon()
     {
         Menu();
         Run(0.1f);
@@ -228,7 +228,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J11_OneSoundManagerLastsAcrossSceneLoads()
+    public void OneSoundManagerLastsAcrossSceneLoads()
     {
         Menu();
         var first = Find<SoundManager>();

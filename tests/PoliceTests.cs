@@ -1,4 +1,4 @@
-// The police missions' jobs (J12-J19): GameController in the GamePlay scene.
+// The police missions: GameController in the GamePlay scene.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -25,7 +25,7 @@ public class PoliceTests : GameTest
     }
 
     [Fact]
-    public void J12_StartSpawnsTheChosenCarAtASpawnPointAndTheCameraFollowsIt()
+    public void StartSpawnsTheChosenCarAtASpawnPointAndTheCameraFollowsIt()
     {
         var police = Police();
         Assert.Equal("PoliceCar0(Clone)", Player.name);
@@ -34,7 +34,7 @@ public class PoliceTests : GameTest
     }
 
     [Fact]
-    public void J13_ReachTargetMissionsWaitForTheInstructionsPointTheArrowAndComplete()
+    public void ReachTargetMissionsWaitForTheInstructionsPointTheArrowAndComplete()
     {
         var police = Police();
         var arrow = Player.Find("Arrow");
@@ -68,7 +68,7 @@ public class PoliceTests : GameTest
     }
 
     [Fact]
-    public void J14_ChaseMissionsCompleteOneSecondAfterTheLastVanIsCaught()
+    public void ChaseMissionsCompleteOneSecondAfterTheLastVanIsCaught()
     {
         var police = Police();
         police.ActivateMission2(2);
@@ -98,7 +98,7 @@ public class PoliceTests : GameTest
     }
 
     [Fact]
-    public void J15_FollowMissionsFailPast150AndCompleteAfter75Seconds()
+    public void FollowMissionsFailPast150AndCompleteAfter75Seconds()
     {
         var police = Police();
         police.ActivateMission7(7);
@@ -124,7 +124,7 @@ public class PoliceTests : GameTest
     }
 
     [Fact]
-    public void J16_MissionFailsWhenTimeRunsOutOrWhenFailedIsRaised()
+    public void MissionFailsWhenTimeRunsOutOrWhenFailedIsRaised()
     {
         var police = Police();
         police.ActivateMission(1);
@@ -150,7 +150,7 @@ public class PoliceTests : GameTest
     }
 
     [Fact]
-    public void J17_CompletionPaysCoinsAndClosingItReturnsToPlay()
+    public void CompletionPaysCoinsAndClosingItReturnsToPlay()
     {
         var police = Police();
         police.ActivateMission5(5);
@@ -176,7 +176,7 @@ public class PoliceTests : GameTest
     }
 
     [Fact]
-    public void J18_PauseResumeRestartAndMainMenu()
+    public void PauseResumeRestartAndMainMenu()
     {
         var police = Police();
         police.OnclickPause();
@@ -200,7 +200,7 @@ public class PoliceTests : GameTest
     }
 
     [Fact]
-    public void J19_SirenTogglesAndRoofLightsBlinkEachSecond()
+    public void SirenTogglesAndRoofLightsBlinkEachSecond()
     {
         var police = Police();
         police.OnClickSirenOn();
