@@ -62,8 +62,8 @@ public class GameController : MonoBehaviour {
         
         CurrentVehical = PlayerPrefs.GetInt("SV");
         Time.timeScale = 1;
-        PlayerCar = (GameObject)GameObject.Instantiate(policeCars[CurrentVehical], RandomPositions[Random.Range(1, 5)].transform.position, Quaternion.identity);
-        arrow = (GameObject)PlayerCar.transform.Find("Arrow").gameObject;
+        PlayerCar = GameObject.Instantiate(policeCars[CurrentVehical], RandomPositions[Random.Range(1, 5)].transform.position, Quaternion.identity);
+        arrow = PlayerCar.transform.Find("Arrow").gameObject;
         arrow.SetActive(false);
         lights = GameObject.FindGameObjectsWithTag("RoofLights");
         MainCamera.GetComponent<RCC_Camera>().playerCar = PlayerCar.transform;
@@ -270,9 +270,9 @@ public class GameController : MonoBehaviour {
         showArrow = true;
         MissionsData[MissionNo-1].SetActive(true);
         Instructions[MissionNo - 1].SetActive(true);
-        GameTime = MissionTime[(MissionNo - 1)];
+        GameTime = MissionTime[MissionNo - 1];
         MissionStarted = true;
-        GameTimeTxt.text = MissionTime[(MissionNo-1)].ToString();
+        GameTimeTxt.text = MissionTime[MissionNo-1].ToString();
         Time.timeScale = 0.00001f;
         OnClickSirenOn();
     }
@@ -282,7 +282,7 @@ public class GameController : MonoBehaviour {
         {
             Missions[i].SetActive(false);
         }
-        Temp = (GameObject)Instantiate(Van, MissionsData[MissionNo - 1].transform.position, MissionsData[MissionNo - 1].transform.rotation);
+        Temp = Instantiate(Van, MissionsData[MissionNo - 1].transform.position, MissionsData[MissionNo - 1].transform.rotation);
         MissionsData[MissionNo-1].SetActive(true);
         Instructions[MissionNo - 1].SetActive(true);
         GameTime = MissionTime[MissionNo-1];
@@ -304,8 +304,8 @@ public class GameController : MonoBehaviour {
         {
             Missions[i].SetActive(false);
         }
-        Temp = (GameObject)Instantiate(Van, MissionsData[MissionNo - 1].transform.position, MissionsData[MissionNo - 1].transform.rotation);
-        Temp2 = (GameObject)Instantiate(Van, MissionsData[MissionNo].transform.position, MissionsData[MissionNo].transform.rotation);
+        Temp = Instantiate(Van, MissionsData[MissionNo - 1].transform.position, MissionsData[MissionNo - 1].transform.rotation);
+        Temp2 = Instantiate(Van, MissionsData[MissionNo].transform.position, MissionsData[MissionNo].transform.rotation);
         MissionsData[MissionNo - 1].SetActive(true);
         MissionsData[MissionNo].SetActive(true);
         Instructions[MissionNo - 1].SetActive(true);
@@ -330,7 +330,7 @@ public class GameController : MonoBehaviour {
         {
             Missions[i].SetActive(false);
         }
-        Temp = (GameObject)Instantiate(Van, MissionsData[MissionNo].transform.position, MissionsData[MissionNo].transform.rotation);
+        Temp = Instantiate(Van, MissionsData[MissionNo].transform.position, MissionsData[MissionNo].transform.rotation);
         MissionsData[MissionNo].SetActive(true);
         Instructions[MissionNo - 1].SetActive(true);
         GameTime = MissionTime[MissionNo-1];
@@ -369,7 +369,7 @@ public class GameController : MonoBehaviour {
         {
             Missions[i].SetActive(false);
         }
-        Temp = (GameObject)Instantiate(policecar6, MissionsData[MissionNo].transform.position, MissionsData[MissionNo].transform.rotation);
+        Temp = Instantiate(policecar6, MissionsData[MissionNo].transform.position, MissionsData[MissionNo].transform.rotation);
         MissionsData[MissionNo].SetActive(true);
         Instructions[MissionNo - 1].SetActive(true);
         GameTime = MissionTime[MissionNo-1];
@@ -386,7 +386,7 @@ public class GameController : MonoBehaviour {
         {
             Missions[i].SetActive(false);
         }
-        Temp = (GameObject)Instantiate(limo, MissionsData[MissionNo].transform.position, MissionsData[MissionNo].transform.rotation);
+        Temp = Instantiate(limo, MissionsData[MissionNo].transform.position, MissionsData[MissionNo].transform.rotation);
         MissionsData[MissionNo].SetActive(true);
         Containers[0].gameObject.SetActive(false);
         Instructions[MissionNo - 1].SetActive(true);
@@ -444,7 +444,7 @@ public class GameController : MonoBehaviour {
         {
             Missions[i].SetActive(false);
         }
-        Temp = (GameObject)Instantiate(police8, MissionsData[MissionNo + 3].transform.position, MissionsData[MissionNo].transform.rotation);
+        Temp = Instantiate(police8, MissionsData[MissionNo + 3].transform.position, MissionsData[MissionNo].transform.rotation);
         Containers[0].gameObject.SetActive(false);
         Instructions[MissionNo - 1].SetActive(true);
         Containers[1].gameObject.SetActive(true);

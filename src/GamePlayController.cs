@@ -50,11 +50,11 @@ public class GamePlayController : MonoBehaviour {
         Time.timeScale = 1f;
         if (CurrentMission == 0)
         {
-            CurrentBus = (GameObject)Instantiate(Bus[CurrentVehical], StartP[CurrentMission].transform.position,StartP[CurrentMission].transform.rotation);
+            CurrentBus = Instantiate(Bus[CurrentVehical], StartP[CurrentMission].transform.position,StartP[CurrentMission].transform.rotation);
         }
         else
         {
-            CurrentBus = (GameObject)Instantiate(Bus[CurrentVehical], StartP[CurrentMission].transform.position, StartP[CurrentMission].transform.rotation);
+            CurrentBus = Instantiate(Bus[CurrentVehical], StartP[CurrentMission].transform.position, StartP[CurrentMission].transform.rotation);
         }
        Missions[CurrentMission].SetActive(true);
         MainCamera.playerCar = CurrentBus.transform;
