@@ -2,10 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-
-using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
 using System;
 
 
@@ -34,14 +30,14 @@ public class JSONDemo : MonoBehaviour
 
     IEnumerator LoadGameData()
     {
-        WWW RWW = new WWW("http://apps.example/sandbox/mobileapps/apps/getCategory/?id=1004");
-        yield return RWW;
+        WWW appsRequest = new WWW("http://apps.example/sandbox/mobileapps/apps/getCategory/?id=1004");
+        yield return appsRequest;
 
-        if (RWW.error != null || RWW.text == "") { RWW.Dispose(); yield break; }
+        if (appsRequest.error != null || appsRequest.text == "") { appsRequest.Dispose(); yield break; }
       
 
-        string jsonString = RWW.text.Substring(1,RWW.text.Length-2);
-        string[] jsonStringArray = jsonString.Split(("}")[0]);
+        string jsonString = appsRequest.text.Substring(1,appsRequest.text.Length-2);
+        string[] jsonStringArray = jsonString.Split('}');
         jsonStringArray[0] = jsonStringArray[0] + "}";
         for(int i=1;i< jsonStringArray.Length-1;i++)
         {
@@ -50,8 +46,7 @@ public class JSONDemo : MonoBehaviour
         }
         String jsonStr = jsonStringArray[num];
         data = JsonUtility.FromJson<JsonData>(jsonStr);
-        string Url = data.app_img;
-        WWW www = new WWW(Url);
+        WWW www = new WWW(data.app_img);
         yield return www; // wait.. let me load it..
 
         if (www.error == null)
@@ -61,11 +56,11 @@ public class JSONDemo : MonoBehaviour
             img.sprite = Sprite.Create(tex2d, new Rect(0, 0, tex2d.width, tex2d.height), Vector2.zero);
 
     
-            gameLink = RWW.text;
+            gameLink = appsRequest.text;
             img.enabled = true;
         }
         www.Dispose();
-        RWW.Dispose();
+        appsRequest.Dispose();
 
 
 
