@@ -13,7 +13,7 @@ public class passangerController : MonoBehaviour
     private Animator Ani;
 
     private float step;
-    private bool NotMoving;
+    private bool Walking;
     private GameObject Bus;
 
 
@@ -36,11 +36,11 @@ public class passangerController : MonoBehaviour
     {
         if (MoveToward)
         {
-            if (!NotMoving)
+            if (!Walking)
             {
                 Ani.SetBool("Walk", true);
 
-                NotMoving = true;
+                Walking = true;
             }
 
             // At 2 units per second and 60 fps, each step is about 0.033 units. MoveTowards never
@@ -48,10 +48,10 @@ public class passangerController : MonoBehaviour
             step = speed * Time.deltaTime;
             transform.position = Vector3.MoveTowards(transform.position, Bus.transform.position, step);
         }
-        else if (NotMoving)
+        else if (Walking)
         {
             Ani.SetBool("Walk", false);
-            NotMoving = false;
+            Walking = false;
         }
 
     }
@@ -70,7 +70,7 @@ public class passangerController : MonoBehaviour
 
             GamePlayController.ShowNextStop = true;
             p.SetActive(false);
-            transform.gameObject.SetActive(false);
+            gameObject.SetActive(false);
         }
 
 
